@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+    public class LooseScrin : MonoBehaviour
+    {
+        void Start()
+        {
+        }
+
+        void Update()
+        {
+
+        }
+    }

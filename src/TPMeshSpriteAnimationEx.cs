@@ -1,0 +1,4 @@
+using UnityEngine;
+[RequireComponent(typeof(TPMeshTextureNoHelperEx))]
+public class TPMeshSpriteAnimationEx : TPMeshSpriteAnimation{  
+}

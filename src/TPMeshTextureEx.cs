@@ -1,0 +1,5 @@
+using UnityEngine;
+[RequireComponent(typeof(TPHelper))]
+public class TPMeshTextureEx : TPMeshTexture
+{
+}

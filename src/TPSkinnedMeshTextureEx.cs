@@ -1,0 +1,6 @@
+using UnityEngine;
+[RequireComponent(typeof(TPHelper))]
+public class TPSkinnedMeshTextureEx : TPSkinnedMeshTexture
+{
+	
+}
