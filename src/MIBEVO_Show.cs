@@ -204,16 +204,16 @@ public class MIBEVO_Show : MonoBehaviour
 
     public void ShowNow()
     {
+        if (show_on_timer)
+        {
+            timer_val = timer;
+        }
         if (Debug.isDebugBuild)
         {
             ShowFakeAd("Interstitial");
             return;
         }
 
-        if (show_on_timer)
-        {
-            timer_val = timer;
-        }
         if (HZInterstitialAd.IsAvailable())
         {
             HZInterstitialAd.Show();

@@ -19,6 +19,7 @@ public class PlayerController : MonoBehaviour
 
     public Transform head;
     private Transform startParent;
+    private NPCBehaviour grabbed;
 
     [Header("Aux Objects")]
     public Transform jump_target;
@@ -388,6 +389,37 @@ public class PlayerController : MonoBehaviour
         jumping = true;
     }
 
+    public void Grab()
+    {
+        NPCBehaviour npc = (NPCBehaviour)linked_ojects.FindLast(x => x is NPCBehaviour && !(x is Ally));
+        if (npc == null || grabbed != null)
+        {
+            return;
+        }
+        grabbed = npc;
+        startParent = grabbed.transform.parent;
+        grabbed.transform.SetParent(head);
+        grabbed.transform.position = head.position;
+        if (OnGrab != null)
+        {
+            OnGrab(grabbed);
+        }
+    }
+
+    public void Drop()
+    {
+        if (grabbed == null)
+        {
+            return;
+        }
+        grabbed.transform.SetParent(startParent);
+        if (OnDrop != null)
+        {
+            OnDrop(grabbed);
+        }
+        grabbed = null;
+    }
+
     public void Eat()
     {
         IInterractable[] eating_objects = linked_ojects.Where(x => x.interractale_type == InterractableType.Food).ToArray();
@@ -403,6 +435,12 @@ public class PlayerController : MonoBehaviour
         {
             case FoodType.WaterSingle:
                 Sounder.Instance.Play(drink_snd.name);
+                first_food.Drink();
+                water_barrel barrel = first_food.GetComponent<water_barrel>();
+                if (barrel != null)
+                {
+                    barrel.Use();
+                }
                 break;
             case FoodType.WaterEndless:
                 Sounder.Instance.Play(drink_snd.name);

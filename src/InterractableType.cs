@@ -1,0 +1,6 @@
+public enum InterractableType
+{
+    Food,
+    Ally,
+    Enemy
+}
