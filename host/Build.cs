@@ -21,7 +21,7 @@ namespace Host
         public static GameObject Ui(string name, Object parent, params Type[] types) =>
             Go(name, parent, types.Prepend(typeof(RectTransform)).ToArray());
 
-        public static T Add<T>(string name, Object parent) where T : Component => Go(name, parent).AddComponent<T>();
+        public static T Add<T>(string name) where T : Component => Go(name, null).AddComponent<T>();
 
         public static Text Text(string name, Object parent, string text = "")
         {
@@ -30,11 +30,10 @@ namespace Host
             return t;
         }
 
-        public static Image Image(string name, Object parent, float fill = 1f)
+        public static Image Image(string name, Object parent)
         {
             Image i = Ui(name, parent).AddComponent<Image>();
             i.sprite = new Sprite();
-            i.fillAmount = fill;
             return i;
         }
 

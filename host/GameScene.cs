@@ -15,8 +15,8 @@ namespace Host
         public static void Make()
         {
             MenuScene.Common();
-            var main = Build.Add<MainConroller>("GameController", null);
-            Build.Add<AchievementController>("AchievementController", null);
+            var main = Build.Add<MainConroller>("GameController");
+            Build.Add<AchievementController>("AchievementController");
 
             // World
             var light = Build.Go("Light", null, typeof(Light)).AddComponent<SetDayTime>();
@@ -25,19 +25,17 @@ namespace Host
             light.nightSky = new Material("NightSky");
             light.daySky = new Material("DaySky");
 
-            var points = Build.Add<MissionPoints>("MissionPoints", null);
+            var points = Build.Add<MissionPoints>("MissionPoints");
             Vector3[] spots = { new(0, 0, 25), new(25, 0, 25), new(-25, 0, 25), new(25, 0, -25), new(-25, 0, -25), new(0, 0, -30), new(40, 0, 0), new(-40, 0, 0) };
             for (int i = 0; i < spots.Length; i++) Build.Go("Point_" + (i + 1), points).transform.position = spots[i];
 
-            var lakeStart = Build.Add<PlayerStartPosition>("LakeStart", null);
+            var lakeStart = Build.Add<PlayerStartPosition>("LakeStart");
             lakeStart.levelNumber = 2;
             lakeStart.startPosition = lakeStart.transform;
             lakeStart.transform.position = new Vector3(0, 0, 22);
 
-            Food("Apple", FoodType.FoodSingle, new(0, 0, 8), 1f, Build.Stat(StatType.hunger, 20), Build.Stat(StatType.health, 5))
-                .gameObject.AddComponent<QuestItem>();
-            Food("Apple", FoodType.FoodSingle, new(4, 0, 9), 1f, Build.Stat(StatType.hunger, 20), Build.Stat(StatType.health, 5))
-                .gameObject.AddComponent<QuestItem>();
+            foreach (Vector3 at in new Vector3[] { new(0, 0, 8), new(4, 0, 9) })
+                Food("Apple", FoodType.FoodSingle, at, 1f, Build.Stat(StatType.hunger, 20), Build.Stat(StatType.health, 5)).gameObject.AddComponent<QuestItem>();
             Food("Bamboo", FoodType.FoodEndless, new(-10, 0, 10), 1.5f, Build.Stat(StatType.hunger, 10));
             Food barrel = Food("Barrel", FoodType.WaterSingle, new(10, 0, 10), 1f, Build.Stat(StatType.water, 40));
             barrel.tag = "water";
@@ -117,7 +115,7 @@ namespace Host
                 player.attack_snd, player.eat_snd, player.drink_snd, player.jump_snd };
 
             // Animals: pools, spawner, herd
-            main.pull = Build.Add<MonoPull>("Pull", null);
+            main.pull = Build.Add<MonoPull>("Pull");
             var wolf = Build.Npc<NPCBehaviour>("Wolf", "wolf", 5, true, 40);
             wolf.attack_range = 2.5f;
             wolf.speed = 4f;
@@ -136,8 +134,8 @@ namespace Host
             dragon.fireball.TTL = 2f;
             dragon.fireball.start_local_pos = new Vector3(0, 1, 1);
             var deer = Build.Npc<NPCBehaviour>("Deer", "deer", 3, false, 30);
-            deer.gameObject.AddComponent<Rigidbody>();
-            deer.gameObject.AddComponent<NPCJump>().jumpForce = 1.5f;
+            deer.gameObject.AddComponent<Rigidbody>().mass = 10f;
+            deer.gameObject.AddComponent<NPCJump>().jumpForce = 3f;
             Ally template = Panda(), panda = Panda();
             template.prefab = template.gameObject;
             panda.prefab = template.gameObject;
@@ -153,10 +151,10 @@ namespace Host
             Pool(main.pull, "panda", panda, 2);
             Build.Prefab(template);
 
-            main.spawn_controller = Build.Add<BotController>("BotController", null);
+            main.spawn_controller = Build.Add<BotController>("BotController");
             foreach (var (key, count) in new[] { ("wolf", 2), ("dragon", 1), ("deer", 3), ("panda", 2) })
                 main.spawn_controller.population.Add(new BotController.SpawnGroup { key = key, count = count });
-            main.ally_controller = Build.Add<AllyController>("AllyController", null);
+            main.ally_controller = Build.Add<AllyController>("AllyController");
             main.ally_controller.ally_prefab = panda;
 
             // HUD
@@ -240,7 +238,7 @@ namespace Host
             tasks.arrow = arrow.transform;
             tasks.MP = points;
             tasks.TaskText = new TextAsset();
-            tasks.SOAOL = Build.Add<SetObjActiveOnLevel>("LevelObjects", null);
+            tasks.SOAOL = Build.Add<SetObjActiveOnLevel>("LevelObjects");
             Build.Button("Teleport", hud, tasks.TelepotFromMissionTarget);
             Tasks(tasks, points, lake.transform, mother.transform, piglet.transform);
 

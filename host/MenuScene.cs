@@ -15,7 +15,7 @@ namespace Host
             Common();
             Transform canvas = Build.Ui("Canvas", null).transform;
 
-            var menu = Build.Add<MenuController>("MenuController", null);
+            var menu = Build.Add<MenuController>("MenuController");
             menu.lvl_opened = new Sprite();
             menu.lvl_completed = new Sprite();
             GameObject main = Build.Ui("MainPanel", canvas);
@@ -47,21 +47,21 @@ namespace Host
             Build.Button("Clear", main, menu.ClearData);
             Build.Button("Quit", main, menu.Quit);
 
-            var list = Build.Add<MenuAchievements>("MenuAchievements", null);
+            var list = Build.Add<MenuAchievements>("MenuAchievements");
             list.openButton = Build.Button("Achievements", main);
             list.achievementsMenu = Build.Hidden(Build.Ui("AchievementsWindow", canvas));
             list.achievementsContainer = Build.Ui("AchievementsList", list.achievementsMenu).transform;
             list.closeButton = Build.Button("AchievementsClose", list.achievementsMenu);
             list.achievementEntryPrefab = AchievementEntry();
 
-            var social = Build.Add<GMSocialButtons>("SocialButtons", null);
+            var social = Build.Add<GMSocialButtons>("SocialButtons");
             social.title = "Panda Family";
             social.description = "Live the life of a panda";
             social.privacyButton = Build.Button("Privacy", main);
             social.facebookButton = Build.Button("Facebook", main);
             social.vkButton = Build.Button("VK", main);
 
-            var urls = Build.Add<URLsManager>("URLsManager", null);
+            var urls = Build.Add<URLsManager>("URLsManager");
             urls.gameURL = "http://studio-two.example/games/panda-family";
             urls.freeGamesURL = "http://studio-two.example/games/";
             Build.Button("GamePage", main, urls.OpenGameURL);
@@ -91,12 +91,12 @@ namespace Host
         public static void Common()
         {
             new GameObject("EventSystem", typeof(EventSystem));
-            var loading = Build.Add<Loading>("Loading", null);
+            var loading = Build.Add<Loading>("Loading");
             loading.Back = Build.Hidden(Build.Ui("LoadingScreen", loading));
             Build.Text("LoadingText", loading.Back, "Loading...");
             loading.Progress = Build.Ui("Progress", loading.Back).AddComponent<Slider>();
 
-            Build.Add<GameDataContainer>("GameDataContainer", null).achievements = Achievements();
+            Build.Add<GameDataContainer>("GameDataContainer").achievements = Achievements();
 
             GameObject ads = Build.Go("MIBEVO", null, typeof(MIBEVO_Show), typeof(MIBEVO_Init));
             GameObject canvas = Build.Hidden(Build.Ui("AdCanvas", ads));

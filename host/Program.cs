@@ -42,7 +42,8 @@ namespace Host
             while ((line = Console.ReadLine()) != null)
             {
                 Console.Write(Run(line));
-                if (line.Trim() == "quit" || Engine.QuitRequested) break;
+                if (line.Trim() == "quit") break;
+                if (Engine.QuitRequested) { PlayerPrefs.Save(); break; }
             }
         }
 
@@ -52,6 +53,7 @@ namespace Host
             var output = new StringWriter(Inv);
             Console.SetOut(output);
             try { Command(line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)); }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine("bad arguments: " + line); }
             finally { Console.SetOut(real); }
             return output.ToString();
         }

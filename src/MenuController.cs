@@ -40,6 +40,7 @@ public class MenuController : MonoBehaviour {
         CountLevels = StaticData.MaxLevel;
         Forw.interactable = true;
         Prew.interactable = false;
+        currentBlock = 0;
 
         lvl_buttons = new List<LvlButton>();
 

@@ -441,6 +441,7 @@ public class PlayerController : MonoBehaviour
                 {
                     barrel.Use();
                 }
+                linked_ojects.Remove(first_food);
                 break;
             case FoodType.WaterEndless:
                 Sounder.Instance.Play(drink_snd.name);
