@@ -21,7 +21,7 @@ namespace Tests
                 for (int i = 15; i < level; i += 15) Play.Run("click Forw");
                 Play.Run("click " + level);
             }
-            Play.Run("wait 0.04");
+            Play.Run("wait 0.04"); // Start has run and what it destroyed is gone
         }
 
         static PlayerController P => PlayerController.Instance;
@@ -83,6 +83,12 @@ namespace Tests
             Assert.Contains("MessageText: Level UP!", screen);
             Assert.Contains("scale 0.75", screen);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<InGamePopup>(), p => p.text.text == "+40");
+            StaticData.PlayerLevel = 21;
+            wolf = Bot("wolf", 0, 2);
+            Play.Run("wait 0.6");
+            UnityEngine.Random.InitState(14); // the next roll, 0.04, is a critical hit
+            Play.Run("click Attack");
+            Assert.Equal(10f / 30f, wolf.GetComponentInChildren<HealthIndicator>().value, 3);
             Play.NoErrors();
         }
 
@@ -113,6 +119,7 @@ namespace Tests
             At(10, 12, "click Eat");
             Assert.Equal(50, Stats[StatType.water]);
             Assert.False(GameObject.Find("Barrel").GetComponent<Collider>().enabled);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<InGamePopup>(), p => p.text.text.StartsWith("Water +40"));
             At(0, 33, "click Eat");
             Assert.Equal(70, Stats[StatType.water]);
             Assert.Equal(3, StaticData.HigestLevel);

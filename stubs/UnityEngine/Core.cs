@@ -35,7 +35,7 @@ namespace UnityEngine
             return (T)Engine.Clone(original, parent, worldPositionStays);
         }
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.destroyQueue.Add((obj, Time.time + t)); }
+        public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.destroyQueue.Add((obj, Engine.time + t)); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
@@ -176,7 +176,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in Engine.coroutines) if (c.owner == this && match(c)) c.done = true;
         }
-        public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Time.time + time)); }
+        public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Engine.time + time)); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
     }
 
