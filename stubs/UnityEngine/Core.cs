@@ -27,7 +27,6 @@ namespace UnityEngine
         public override int GetHashCode() { return order.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
@@ -94,7 +93,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type t) { return components.FirstOrDefault(t.IsInstanceOfType); }
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -144,7 +142,6 @@ namespace UnityEngine
                 if (awoken && gameObject.activeInHierarchy && gameObject.InScene) Engine.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return on && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -152,9 +149,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             var m = Engine.Method(GetType(), methodName, 0);
-            Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, null));
-            if (c != null) c.method = methodName;
-            return c;
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -170,14 +165,12 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopCoroutine(IEnumerator routine) { Stop(c => c.routine == routine); }
-        public void StopCoroutine(string methodName) { Stop(c => c.method == methodName); }
         public void StopAllCoroutines() { Stop(c => true); }
         void Stop(Func<Coroutine, bool> match)
         {
             foreach (Coroutine c in Engine.coroutines) if (c.owner == this && match(c)) c.done = true;
         }
         public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Engine.time + time)); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
     }
 
     public class ScriptableObject : Object
@@ -202,13 +195,12 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string method;
         internal bool done, endOfFrame;
         internal int frame;
         internal double until;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentT;
         internal List<Transform> children = new List<Transform>();
@@ -220,7 +212,6 @@ namespace UnityEngine
         public Transform root { get { return parentT == null ? this : parentT.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public Transform Find(string n)
         {
             Transform t = this;
@@ -266,7 +257,6 @@ namespace UnityEngine
             set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
@@ -298,6 +288,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition, offsetMin, offsetMax, sizeDelta;
+        public Vector2 anchoredPosition, offsetMin, offsetMax;
     }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<(MonoBehaviour owner, string method, double at)> invokes = new List<(MonoBehaviour, string, double)>();
         internal static List<(Object obj, double at)> destroyQueue = new List<(Object, double)>();
-        internal static double time, unscaledTime, fixedTime;
+        internal static double time, fixedTime;
         internal static int frameCount;
         internal static bool inFixed;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -49,7 +49,6 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
-            unscaledTime += FrameTime;
             time += Time.deltaTime;
             fixedTime += Time.deltaTime;
             while (fixedTime >= FrameTime - 1e-6)
@@ -392,7 +391,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
         public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float time { get { return (float)Engine.time; } }
-        public static float unscaledTime { get { return (float)Engine.unscaledTime; } }
         public static int frameCount { get { return Engine.frameCount; } }
     }
 
@@ -428,12 +426,7 @@ namespace UnityEngine
         static void Set(string key, object value) { values[key] = JsonSerializer.SerializeToElement(value); }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { return HasKey(key) ? values[key].GetInt32() : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return HasKey(key) ? values[key].GetSingle() : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return HasKey(key) ? values[key].GetString() : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values)); }
     }

@@ -34,7 +34,6 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public float radius = 0.5f;
-        public Vector3 center;
         internal override float Size { get { return radius; } }
     }
 
@@ -42,12 +41,6 @@ namespace UnityEngine
     {
         public float radius = 0.5f, height = 2f;
         internal override float Size { get { return Mathf.Max(radius, height / 2f); } }
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 size = Vector3.one;
-        internal override float Size { get { return Mathf.Max(size.x, Mathf.Max(size.y, size.z)) / 2f; } }
     }
 
     public class Rigidbody : Component

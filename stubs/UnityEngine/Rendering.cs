@@ -23,15 +23,12 @@ namespace UnityEngine
         public Material() { }
         public Material(string name) { this.name = name; }
         T Get<T>(string key) => props.TryGetValue(key, out var v) ? (T)v : default;
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetTexture(string name, Texture t) => props["tex " + name] = t;
         public Texture GetTexture(string name) => Get<Texture>("tex " + name);
         public void SetVector(string name, Vector4 v) => props["vec " + name] = v;
         public Vector4 GetVector(string name) => Get<Vector4>("vec " + name);
         public void SetFloat(string name, float f) => props["float " + name] = f;
         public float GetFloat(string name) => Get<float>("float " + name);
-        public void SetColor(string name, Color c) => props["color " + name] = c;
-        public Color GetColor(string name) => Get<Color>("color " + name);
         public void SetTextureOffset(string name, Vector2 o) => props["offset " + name] = o;
         public Vector2 GetTextureOffset(string name) => Get<Vector2>("offset " + name);
     }
@@ -53,25 +50,9 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer { public Color color = Color.white; public Sprite sprite; }
     public class TextMesh : Component { public string text = ""; public Color color = Color.white; }
-    public class Light : Behaviour { public float intensity = 1f; public Color color = Color.white; }
+    public class Light : Behaviour { public float intensity = 1f; }
 
-    public class Camera : Behaviour
-    {
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (var c in FindObjectsOfType<Camera>())
-                {
-                    if (!c.enabled) continue;
-                    if (c.gameObject.tag == "MainCamera") return c;
-                    if (first == null) first = c;
-                }
-                return first;
-            }
-        }
-    }
+    public class Camera : Behaviour { }
 
     public static class RenderSettings
     {
@@ -90,7 +71,6 @@ namespace UnityEngine
     {
         public static Color color;
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
     public enum KeyCode { Escape = 27, Space = 32 }
@@ -98,17 +78,13 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKey(KeyCode key) => false;
     }
 
     public class AudioSource : Behaviour
     {
         public bool mute;
-        public float pitch = 1f, volume = 1f;
-        public AudioClip clip;
+        public float pitch = 1f;
         public void PlayOneShot(AudioClip clip) => Debug.Log("PlayOneShot " + clip.name);
-        public void Play() { }
-        public void Stop() { }
     }
 
     public class AudioListener : Behaviour { public static float volume = 1f; }

@@ -39,7 +39,7 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic { public Sprite sprite; public float fillAmount = 1f; }
 
     [Serializable]
-    public struct ColorBlock { public Color normalColor, disabledColor; }
+    public struct ColorBlock { public Color disabledColor; }
 
     public class Selectable : UIBehaviour { public bool interactable = true; public ColorBlock colors; }
 
@@ -49,11 +49,11 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
-    public class Slider : Selectable { public float value, minValue, maxValue = 1f; }
+    public class Slider : Selectable { public float value; }
 
     [Serializable]
     public class RectOffset { public int left, right, top, bottom; }
 
     public class LayoutGroup : UIBehaviour { public RectOffset padding = new RectOffset(); }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 spacing, cellSize; }
+    public class GridLayoutGroup : LayoutGroup { public Vector2 spacing; }
 }
