@@ -5,14 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Impulse }
 
     public class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
         internal virtual float Size { get { return 0.5f; } }
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
@@ -49,24 +49,17 @@ namespace UnityEngine
         public bool useGravity = true, isKinematic;
         public float mass = 1f;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (mode == ForceMode.Impulse || mode == ForceMode.Force) force /= mass;
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force *= Time.fixedDeltaTime;
-            velocity += force;
-        }
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += force / mass; }
     }
 
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
-        public Transform transform { get { return gameObject ? gameObject.transform : null; } }
     }
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Clear() { touching.Clear(); }
