@@ -120,6 +120,18 @@ namespace Tests
         }
 
         [Theory]
+        [InlineData(3)] // Reach
+        [InlineData(7)] // Bring
+        public void TaskController_ReachAndBring_CompleteOnEnteringTheZone(int level)
+        {
+            Game(level);
+            Assert.Equal(level, StaticData.HigestLevel);
+            Go(Tasks.transform.position);
+            Assert.Equal(level + 1, StaticData.HigestLevel);
+            Play.NoErrors();
+        }
+
+        [Theory]
         [InlineData(0, "Progress: ")]                 // free play
         [InlineData(3, "Progress: ")]                 // Reach
         [InlineData(22, "Progress: Completed: 0/3")]
