@@ -93,11 +93,11 @@ namespace UnityEngine
             }
         }
 
-        // Enabled behaviours on active scene objects, in creation order.
-        static Behaviour[] Live()
+        // Enabled behaviours on active scene objects, in creation order; each is checked again when its turn comes.
+        static IEnumerable<Behaviour> Live()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Behaviour>())
-                .Where(b => b.enabled && b.awoken && !b.destroyed).ToArray();
+            return objects.SelectMany(o => o.components.OfType<Behaviour>()).ToArray()
+                .Where(b => b.enabled && b.awoken && !b.destroyed && b.gameObject.activeInHierarchy);
         }
 
         internal static IEnumerable<T> Find<T>()
