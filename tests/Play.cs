@@ -14,6 +14,7 @@ namespace Tests
         public static void Menu(bool tutorialDone = true)
         {
             Engine.Reset();
+            Random.InitState(1); // where the animals spawn
             Program.Start();
             PlayerPrefs.DeleteAll();
             StaticData.LoadDefault();

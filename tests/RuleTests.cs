@@ -325,6 +325,7 @@ namespace Tests
         {
             Game(3);
             NPCBehaviour wolf = Bots.FindWithKey("wolf");
+            wolf.transform.position = new Vector3(20, 0, -20); // away from other food
             Kill(wolf);
             Kill(wolf);
             Assert.Equal(40, StaticData.GoldCurrent);
