@@ -13,7 +13,6 @@ namespace Tests
         {
             Play.Menu(tutorialDone);
             StaticData.HigestLevel = Math.Max(level, 1);
-            Play.Run("axis Horizontal 0", "axis Vertical 0");
             if (level == 0) Play.Run("click FreePlay");
             else
             {

@@ -20,6 +20,7 @@ namespace Tests
             StaticData.LoadDefault();
             StaticData.TutorialCompleted = tutorialDone;
             StaticData.Save();
+            Run("axis Horizontal 0", "axis Vertical 0");
         }
 
         public static string Run(params string[] commands)
