@@ -8,31 +8,9 @@ namespace Tests
 {
     public class GameTests
     {
-        // The game scene on a level, entered from the menu as a player does (level 0 = free play).
-        static void Game(int level, bool tutorialDone = true)
-        {
-            Play.Menu(tutorialDone);
-            StaticData.HigestLevel = Math.Max(level, 1);
-            if (level == 0) Play.Run("click FreePlay");
-            else
-            {
-                Play.Run("click Play");
-                for (int i = 15; i < level; i += 15) Play.Run("click Forw");
-                Play.Run("click " + level);
-            }
-            Play.Run("wait 0.04"); // Start has run and what it destroyed is gone
-        }
-
         static PlayerController P => PlayerController.Instance;
         static PlayerStats Stats => P.Stats;
         static MainConroller Main => MainConroller.Instance;
-
-        // The player walks to (x, z); a short wait lets the triggers see it.
-        static string At(float x, float z, params string[] then)
-        {
-            P.transform.position = new Vector3(x, 0, z);
-            return Play.Run(then.Prepend("wait 0.1").ToArray());
-        }
 
         static NPCBehaviour Bot(string key, float x, float z)
         {
@@ -44,7 +22,7 @@ namespace Tests
         [Fact]
         public void G1_MissionStart_ShowsTaskAndSpawnsTarget()
         {
-            Game(1);
+            Play.Game(1);
             string screen = Play.Run("show");
             Assert.Contains("MessageText: Hunt the wolves\nMissionText: Hunt the wolves\nProgress: Completed: 0/1", screen);
             TaskController tc = Main.task_controller;
@@ -59,7 +37,7 @@ namespace Tests
         [Fact]
         public void G2_Joystick_MovesAndTurnsThePlayer()
         {
-            Game(0);
+            Play.Game(0);
             Assert.Contains("Player 0.00 0.00 4.90 angle 0.00", Play.Run("axis Vertical 1", "wait 1", "axis Vertical 0", "pos Player"));
             Assert.Contains("angle 84.00", Play.Run("axis Horizontal 1", "wait 1", "axis Horizontal 0", "pos Player"));
             Play.NoErrors();
@@ -68,7 +46,7 @@ namespace Tests
         [Fact]
         public void G3_Attack_KillPaysExperienceAndGoldAndLevelsUp()
         {
-            Game(0);
+            Play.Game(0);
             Array.ForEach(GameDataContainer.Instance.achievements.achievements, a => a.info.Completed = true);
             StaticData.PlayerLevel = 6;
             StaticData.Experience = 90;
@@ -94,7 +72,7 @@ namespace Tests
         [Fact]
         public void G4_JumpAndDash_WithCooldowns()
         {
-            Game(0);
+            Play.Game(0);
             string screen = Play.Run("click Dash", "axis Vertical 1", "wait 0.5", "axis Vertical 0", "show", "pos Player");
             Assert.Contains("[Dash] (off)", screen);
             Assert.Contains("Player 0.00 0.00 4.80", screen);
@@ -108,18 +86,18 @@ namespace Tests
         [Fact]
         public void G5_EatAndDrink_RaiseStatsAndTheLakeCompletesMission2()
         {
-            Game(2);
+            Play.Game(2);
             Stats[StatType.hunger] = 50;
             Stats[StatType.water] = 10;
-            Assert.Contains("[Eat]", At(-2, 7, "show"));
+            Assert.Contains("[Eat]", Play.At(-2, 7, "show"));
             Play.Run("click Eat", "wait 0.1");
             Assert.Equal(70, Stats[StatType.hunger]);
             Assert.Single(UnityEngine.Object.FindObjectsOfType<Food>(), f => f.name == "Apple");
-            At(10, 12, "click Eat");
+            Play.At(10, 12, "click Eat");
             Assert.Equal(50, Stats[StatType.water]);
             Assert.False(GameObject.Find("Barrel").GetComponent<Collider>().enabled);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<InGamePopup>(), p => p.text.text.StartsWith("Water +40"));
-            At(0, 33, "click Eat");
+            Play.At(0, 33, "click Eat");
             Assert.Equal(70, Stats[StatType.water]);
             Assert.Equal(3, StaticData.HigestLevel);
             Play.NoErrors();
@@ -128,7 +106,7 @@ namespace Tests
         [Fact]
         public void G6_HungerAndThirst_DrainThenHurt()
         {
-            Game(0);
+            Play.Game(0);
             Stats[StatType.hunger] = 0;
             Stats[StatType.water] = 0;
             string screen = Play.Run("wait 5.1", "show");
@@ -142,7 +120,7 @@ namespace Tests
         [Fact]
         public void G7_Herd_BefriendBreedAndComeBack()
         {
-            Game(0);
+            Play.Game(0);
             var panda = (Ally)Bot("panda", 2, 0);
             Play.Run("wait 0.1", "click Ally");
             Assert.True(panda.ally);
@@ -150,7 +128,7 @@ namespace Tests
             StaticData.PlayerLevel = 2;
             Play.Run("wait 0.1", "click Ally");
             Assert.NotNull(GameObject.Find("Child"));
-            At(0, 20);
+            Play.At(0, 20);
             Play.Run("wait 2");
             Assert.True((panda.transform.position - P.transform.position).magnitude < 19f);
             Play.Run("click MenuIcon", "click Restart");
@@ -161,7 +139,7 @@ namespace Tests
         [Fact]
         public void G8_Enemies_HitInMeleeAndWithFireballUntilDeath()
         {
-            Game(0);
+            Play.Game(0);
             Stats[StatType.health] = 15;
             Bot("wolf", 0, 2);
             Bot("dragon", 0, 8);
@@ -178,9 +156,9 @@ namespace Tests
         [Fact]
         public void G9_TakeMission_CompletesAndPaysTheReward()
         {
-            Game(5);
-            Assert.Contains("Progress: Completed: 0/1", At(15, -8, "click Grab", "show"));
-            At(0, -30);
+            Play.Game(5);
+            Assert.Contains("Progress: Completed: 0/1", Play.At(15, -8, "click Grab", "show"));
+            Play.At(0, -30);
             Assert.Equal(6, StaticData.HigestLevel);
             string screen = Play.Run("wait 2", "show");
             Assert.Contains("WinTitle: Mission complete!", screen);
@@ -193,7 +171,7 @@ namespace Tests
         [Fact]
         public void G10_WinAndLoseScreens_NextRestartMenu()
         {
-            Game(1);
+            Play.Game(1);
             Assert.Contains("MissionText: Drink water", Play.Run("click DebugWin", "click Next", "show"));
             Assert.Equal(2, StaticData.MissionLevel);
             Assert.Contains("MissionText: Drink water", Play.Run("click DebugWin", "click WinRestart", "show"));
@@ -207,7 +185,7 @@ namespace Tests
         [Fact]
         public void G11_Upgrades_BuyRaisesMaximumAndTakesThePrice()
         {
-            Game(0);
+            Play.Game(0);
             StaticData.GoldCurrent = 1100;
             StaticData.StatLevels[StatType.water] = 9;
             string screen = Play.Run("click MenuIcon", "click Upgrade", "click BuyWater", "click BuyHealth", "click BuyHealth", "show");
@@ -224,7 +202,7 @@ namespace Tests
         [Fact]
         public void G12_Tutorial_StepsThenSavesAndPlays()
         {
-            Game(0, false);
+            Play.Game(0, false);
             Assert.Equal(0f, Time.timeScale);
             string screen = Play.Run(Enumerable.Repeat("click TutorialNext", 8).Append("show").ToArray());
             Assert.Contains("TutorialNext is not interactable", screen);
@@ -241,7 +219,7 @@ namespace Tests
         [Fact]
         public void G13_Earn_RewardedAdPays50()
         {
-            Game(0);
+            Play.Game(0);
             string screen = Play.Run("click MenuIcon", "click Earn", "show");
             Assert.Contains("Gold: 50", screen);
             Assert.Contains("FakeMessageText: Incentivized", screen);
@@ -252,7 +230,7 @@ namespace Tests
         [Fact]
         public void G14_Ads_InterstitialOnDeathAndFreePlayTimer()
         {
-            Game(0);
+            Play.Game(0);
             MIBEVO_Show.Instance.timer = 1f;
             P.TakeDamege(1000);
             Assert.Contains("FakeMessageText: Interstitial\n[CloseButton]", Play.Run("show"));
@@ -265,7 +243,7 @@ namespace Tests
         [Fact]
         public void G15_Radar_ShowsColouredDotsTurningWithThePlayer()
         {
-            Game(0);
+            Play.Game(0);
             P.transform.rotation = Quaternion.Euler(0, 90, 0);
             Play.Run("wait 0.1");
             UnityEngine.UI.Image[] dots = Main.radar.radarObjects;
@@ -279,8 +257,8 @@ namespace Tests
         [Fact]
         public void G16_Achievements_CompleteInPlayWithPopup()
         {
-            Game(0);
-            At(0, 33, "click Eat", "click Eat", "click Eat");
+            Play.Game(0);
+            Play.At(0, 33, "click Eat", "click Eat", "click Eat");
             Assert.Contains("MessageText: Drink 3 times", Play.Run("show"));
             P.TakeDamege(1000);
             Assert.Contains("MessageText: Die once", Play.Run("wait 0.1", "show"));
@@ -291,7 +269,7 @@ namespace Tests
         [Fact]
         public void G17_DebugPanel()
         {
-            Game(0);
+            Play.Game(0);
             Stats[StatType.hunger] = 10;
             string screen = Play.Run("click DebugLevel", "click DebugGold", "click DebugRefill", "click DebugWin", "show");
             Assert.Equal(2, PlayerPrefs.GetInt("PlayerLevel"));
@@ -306,7 +284,7 @@ namespace Tests
         [Fact]
         public void G18_Teleport_NextToTheMissionTarget()
         {
-            Game(3);
+            Play.Game(3);
             Assert.Contains("Player 25.00 0.00 -17.00 angle 180.00", Play.Run("click Teleport", "pos Player"));
             Play.NoErrors();
         }
@@ -314,8 +292,8 @@ namespace Tests
         [Fact]
         public void G19_LostCub_FollowsToItsMotherAndCompletes()
         {
-            Game(6);
-            At(-30, 30, "wait 20");
+            Play.Game(6);
+            Play.At(-30, 30, "wait 20");
             Assert.Equal(7, StaticData.HigestLevel);
             Assert.Contains("WinTitle", Play.Run("wait 2", "show"));
             Play.NoErrors();
@@ -327,7 +305,7 @@ namespace Tests
         [InlineData(6, "DaySky", "0.00 0.00 0.00", true)]
         public void G20_LevelScenery(int level, string sky, string start, bool cub)
         {
-            Game(level);
+            Play.Game(level);
             Assert.Equal(sky, RenderSettings.skybox.name);
             Assert.Equal(sky == "NightSky" ? 0.25f : 1.03f, UnityEngine.Object.FindObjectOfType<Light>().intensity);
             Assert.Contains("Player " + start, Play.Run("pos Player"));
@@ -338,12 +316,12 @@ namespace Tests
         [Fact]
         public void G21_AnimalHabits_HomeHopsAndHealthBars()
         {
-            Game(0);
+            Play.Game(0);
             NPCBehaviour deer = Bot("deer", 10, 0), wolf = BotController.Instance.FindWithKey("wolf");
             Vector3 home = wolf.transform.position;
             Assert.True(Enumerable.Range(0, 10).Max(_ => { Play.Run("wait 0.02"); return deer.transform.position.y; }) > 0f);
             Assert.Equal(243.4f, deer.GetComponentInChildren<HealthIndicator>().transform.eulerAngles.y, 1); // the camera is 5 behind the half-size player
-            At(500, 0);
+            Play.At(500, 0);
             wolf.transform.position = home + Vector3.right * 5;
             Play.Run("wait 0.1");
             Assert.Equal(home, wolf.transform.position);
@@ -353,7 +331,7 @@ namespace Tests
         [Fact]
         public void G22_Effects_FlowerWaterAndColourRamp()
         {
-            Game(0);
+            Play.Game(0);
             Play.Run("wait 1");
             Vector2 glow = GameObject.Find("Flower").GetComponent<MeshRenderer>().materials[1].GetTextureOffset("_MainTex");
             Assert.True(glow.x > 0f && glow.y == -glow.x);
@@ -367,13 +345,13 @@ namespace Tests
         [Fact]
         public void G23_MessagesFloatingTextsAndSounds()
         {
-            Game(1);
+            Play.Game(1);
             Assert.Contains("MessageText: Hunt the wolves", Play.Run("show"));
             Assert.DoesNotContain("MessageText", Play.Run("wait 4.1", "show"));
             var log = new StringWriter();
             TextWriter err = Console.Error;
             Console.SetError(log);
-            try { At(-2, 7, "click Eat", "click Attack", "click Jump"); }
+            try { Play.At(-2, 7, "click Eat", "click Attack", "click Jump"); }
             finally { Console.SetError(err); }
             Assert.Contains("PlayOneShot eat\nPlayOneShot attack\nPlayOneShot jump", log.ToString().Replace("\r", ""));
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<InGamePopup>(), p => p.text.text.StartsWith("Health +5"));

@@ -23,6 +23,33 @@ namespace Tests
             Run("axis Horizontal 0", "axis Vertical 0");
         }
 
+        // The game scene on a level, entered from the menu as a player does (level 0 = free play).
+        public static void Game(int level, bool tutorialDone = true)
+        {
+            Menu(tutorialDone);
+            Enter(level);
+        }
+
+        public static void Enter(int level)
+        {
+            if (level == 0) Run("click FreePlay");
+            else
+            {
+                if (StaticData.HigestLevel < level) StaticData.HigestLevel = level;
+                Run(new[] { "click Play" }.Concat(Enumerable.Repeat("click Forw", (level - 1) / 15)).Append("click " + level).ToArray());
+            }
+            Run("wait 0.04"); // Start has run and what it destroyed is gone
+        }
+
+        // The player walks to (x, z); a short wait lets the triggers see it.
+        public static string At(float x, float z, params string[] then) => At(new Vector3(x, 0, z), then);
+
+        public static string At(Vector3 at, params string[] then)
+        {
+            PlayerController.Instance.transform.position = at;
+            return Run(then.Prepend("wait 0.1").ToArray());
+        }
+
         public static string Run(params string[] commands)
         {
             return string.Concat(commands.Select(Program.Run));

@@ -12,41 +12,21 @@ namespace Tests
         static BotController Bots => BotController.Instance;
         static NPCBehaviour Target => Tasks.current_task.point.GetComponent<NPCBehaviour>();
 
-        // From the menu into mission `level` by its level button (0: free play).
-        static void Enter(int level)
-        {
-            if (level == 0) { Play.Run("click FreePlay"); return; }
-            if (StaticData.HigestLevel < level) StaticData.HigestLevel = level;
-            Play.Run(new[] { "click Play" }.Concat(Enumerable.Repeat("click Forw", (level - 1) / 15)).Append("click " + level).ToArray());
-        }
-
-        static void Game(int level)
-        {
-            Play.Menu();
-            Enter(level);
-        }
-
         static void Kill(NPCBehaviour npc) => npc.TakeDamage(npc.health);
-
-        static void Go(Vector3 at)
-        {
-            PlayerController.Instance.transform.position = at;
-            Play.Run("wait 0.1");
-        }
 
         static string Line(string name) => Play.Run("show").Split('\n').FirstOrDefault(l => l.StartsWith(name));
 
         [Fact]
         public void TaskController_Kill_RetargetsInTheZone_OutsideOnlyTheCountDrops()
         {
-            Game(15); // two wolves, zone 3 around the target
+            Play.Game(15); // two wolves, zone 3 around the target
             NPCBehaviour first = Target;
-            Go(Tasks.transform.position);
+            Play.At(Tasks.transform.position);
             Kill(first);
             Assert.NotSame(first, Target);
             Assert.True(Target.Alive);
             Assert.Equal("Progress: Completed: 1/2", Line("Progress:"));
-            Go(Vector3.zero);
+            Play.At(Vector3.zero);
             Kill(Target);
             Assert.Equal(0, Tasks.current_task.TotalReq);
             Assert.Equal("Progress: Completed: 1/2", Line("Progress:"));
@@ -58,7 +38,7 @@ namespace Tests
         [InlineData(11, "wolf")]   // KillThemAll
         public void TaskController_SaveAndKillThemAll_CountKeyedDeathsAnywhere(int level, string key)
         {
-            Game(level);
+            Play.Game(level);
             Transform point = Tasks.current_task.point;
             Kill(Bots.FindWithKey("deer"));
             Assert.Equal("Progress: Completed: 0/2", Line("Progress:"));
@@ -73,7 +53,7 @@ namespace Tests
         [Fact]
         public void TaskController_Eat_CountsEatenAnimalsAndQuestFood()
         {
-            Game(16); // eat two deer, no zone
+            Play.Game(16); // eat two deer, no zone
             NPCBehaviour deer = Target;
             Kill(deer);
             deer.Eated();
@@ -87,9 +67,9 @@ namespace Tests
         [Fact]
         public void TaskController_EatWithZone_OutsideCountsOnlyKeyedAnimals()
         {
-            Game(9); // eat one deer
+            Play.Game(9); // eat one deer
             Tasks.current_task.radius = 3f;
-            Go(new Vector3(0, 0, -15));
+            Play.At(0, -15);
             NPCBehaviour wolf = Bots.FindWithKey("wolf");
             Kill(wolf);
             wolf.Eated();
@@ -105,9 +85,9 @@ namespace Tests
         [Fact]
         public void TaskController_Take_GrabMovesZoneToTakePoint_DropBringsItBack()
         {
-            Game(5);
+            Play.Game(5);
             Transform piglet = Tasks.current_task.point;
-            Go(piglet.position);
+            Play.At(piglet.position);
             Assert.True(Tasks.correct_zone);
             Assert.Equal(5, StaticData.HigestLevel);
             Play.Run("click Grab", "wait 1.1");
@@ -124,9 +104,9 @@ namespace Tests
         [InlineData(7)] // Bring
         public void TaskController_ReachAndBring_CompleteOnEnteringTheZone(int level)
         {
-            Game(level);
+            Play.Game(level);
             Assert.Equal(level, StaticData.HigestLevel);
-            Go(Tasks.transform.position);
+            Play.At(Tasks.transform.position);
             Assert.Equal(level + 1, StaticData.HigestLevel);
             Play.NoErrors();
         }
@@ -137,7 +117,7 @@ namespace Tests
         [InlineData(22, "Progress: Completed: 0/3")]
         public void TaskController_ProgressText_HiddenForFreePlayAndReach(int level, string progress)
         {
-            Game(level);
+            Play.Game(level);
             Assert.Equal(progress, Line("Progress:"));
         }
 
@@ -148,7 +128,7 @@ namespace Tests
         {
             Play.Menu();
             StaticData.HigestLevel = highest;
-            Enter(level);
+            Play.Enter(level);
             Tasks.CompleteMission();
             string win = Play.Run("wait 2.1", "show");
             Assert.Contains("WinTitle: Mission complete!", win);
@@ -160,7 +140,7 @@ namespace Tests
         [Fact]
         public void PlayerStats_ClampBetweenZeroAndMaximum()
         {
-            Game(3);
+            Play.Game(3);
             PlayerStats s = Stats;
             s.AddValue(StatType.hunger, 50);
             s[StatType.health] = 900;
@@ -199,7 +179,7 @@ namespace Tests
             Play.Menu();
             StaticData.StatLevels[StatType.health] = 2;
             StaticData.StatLevels[StatType.hunger] = 3;
-            Enter(level);
+            Play.Enter(level);
             Assert.Equal(health, Stats.GetMaxValue(StatType.health));
             Assert.Equal(130, Stats.GetMaxValue(StatType.hunger));
             Assert.Equal(100, Stats.GetMaxValue(StatType.water));
@@ -243,7 +223,7 @@ namespace Tests
         [Fact]
         public void UpgradeBox_TooLittleGoldBuysNothing_Level10HidesBuy()
         {
-            Game(3);
+            Play.Game(3);
             StaticData.GoldCurrent = 99;
             StaticData.StatLevels[StatType.water] = 10;
             string shop = Play.Run("click MenuIcon", "click Upgrade", "click BuyHealth", "show");
@@ -279,9 +259,9 @@ namespace Tests
         [Fact]
         public void PlayerController_Eat_SingleFoodGoes_ButtonStaysWhileMoreFoodInReach()
         {
-            Game(3);
+            Play.Game(3);
             Stats[StatType.hunger] = 50;
-            Go(new Vector3(2, 0, 8.5f)); // both apples in reach
+            Play.At(2, 8.5f); // both apples in reach
             Assert.Contains("[Eat]", Play.Run("click Eat", "show"));
             Assert.Equal(70, Stats[StatType.hunger]);
             Assert.Single(Object.FindObjectsOfType<Food>(), f => f.name == "Apple");
@@ -294,11 +274,11 @@ namespace Tests
         [Fact]
         public void PlayerController_Eat_EndlessSourcesStay_LakeOutsideMission2CompletesNothing()
         {
-            Game(3);
+            Play.Game(3);
             (Stats[StatType.hunger], Stats[StatType.water]) = (50, 50);
-            Go(new Vector3(-10, 0, 12));
+            Play.At(-10, 12);
             Play.Run("click Eat");
-            Go(new Vector3(0, 0, 30));
+            Play.At(0, 30);
             string screen = Play.Run("click Eat", "show");
             Assert.Equal((60, 70), (Stats[StatType.hunger], Stats[StatType.water]));
             Assert.True(GameObject.Find("Bamboo") && GameObject.Find("Lake"));
@@ -310,11 +290,11 @@ namespace Tests
         [Fact]
         public void PlayerController_Eat_DrunkBarrelIsGone_NextEatTakesTheApple()
         {
-            Game(3);
+            Play.Game(3);
             (Stats[StatType.hunger], Stats[StatType.water]) = (50, 50);
-            Go(new Vector3(10, 0, 10));
+            Play.At(10, 10);
             Play.Run("click Eat");
-            Go(new Vector3(0, 0, 7));
+            Play.At(0, 7);
             Play.Run("click Eat");
             Assert.Equal((70, 90), (Stats[StatType.hunger], Stats[StatType.water]));
             Play.NoErrors();
@@ -323,14 +303,14 @@ namespace Tests
         [Fact]
         public void NPCBehaviour_DeadTakesNoDamage_CorpseIsFoodUntilEaten()
         {
-            Game(3);
+            Play.Game(3);
             NPCBehaviour wolf = Bots.FindWithKey("wolf");
             wolf.transform.position = new Vector3(20, 0, -20); // away from other food
             Kill(wolf);
             Kill(wolf);
             Assert.Equal(40, StaticData.GoldCurrent);
             Assert.Equal((false, InterractableType.Food, true), (wolf.Alive, wolf.interractale_type, wolf.enable_to_eat));
-            Go(wolf.transform.position);
+            Play.At(wolf.transform.position);
             Play.Run("click Eat");
             Assert.Equal((true, InterractableType.Enemy), (wolf.Alive, wolf.interractale_type)); // back from the pool
             Assert.Equal(2, Bots.GetSpawnedObjects().Count(n => n.task_key[0] == "wolf" && n.Alive));
@@ -342,7 +322,7 @@ namespace Tests
         [InlineData(true, 1)]  // unless it is kept as a task target
         public void NPCBehaviour_UneatableCorpse_RemovedUnlessKept(bool keep, int alive)
         {
-            Game(3);
+            Play.Game(3);
             NPCBehaviour panda = Bots.FindWithKey("panda");
             panda.dontDestroy = keep;
             Kill(panda);
@@ -353,7 +333,7 @@ namespace Tests
         [Fact]
         public void BotController_FindWithKey_ALivingOneElseSpawns()
         {
-            Game(3);
+            Play.Game(3);
             Assert.Same(Bots.FindWithKey("wolf"), Bots.FindWithKey("wolf"));
             NPCBehaviour dragon = Bots.FindWithKey("dragon");
             Kill(dragon);
@@ -369,7 +349,7 @@ namespace Tests
         [InlineData(3, false)] // missions don't
         public void MIBEVO_Show_Timer_RestartsOnEachAd_OnlyInFreePlay(int level, bool timed)
         {
-            Game(level);
+            Play.Game(level);
             MIBEVO_Show ads = MIBEVO_Show.Instance;
             ads.timer = 5f;
             ads.ShowNow();
