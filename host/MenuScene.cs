@@ -68,22 +68,20 @@ namespace Host
             Build.Button("FreeGames", main, urls.OpenFreeGamesURL);
         }
 
-        static void Set(object o, string field, object value) => Build.Set(o, field, value);
-
         static GameObject AchievementEntry()
         {
             GameObject go = Build.Ui("Entry", null);
             var entry = go.AddComponent<GUIAchievementEntry>();
-            Set(entry, "backImage", go.AddComponent<Image>());
-            Set(entry, "achievementButton", go.AddComponent<Button>());
-            Set(entry, "achievementText", Build.Text("Name", go));
-            Set(entry, "achievementCountText", Build.Text("Count", go));
-            Set(entry, "goldImage", Build.Image("GoldIcon", go));
-            Set(entry, "goldText", Build.Text("Gold", go));
-            Set(entry, "colorTextCompletedAchievement", Color.yellow);
-            Set(entry, "colorOpenedAchievement", Color.green);
-            Set(entry, "colorCompletedAchievement", Color.blue);
-            Set(entry, "colorClosedAchievement", Color.gray);
+            Build.Set(entry, "backImage", go.AddComponent<Image>());
+            Build.Set(entry, "achievementButton", go.AddComponent<Button>());
+            Build.Set(entry, "achievementText", Build.Text("Name", go));
+            Build.Set(entry, "achievementCountText", Build.Text("Count", go));
+            Build.Set(entry, "goldImage", Build.Image("GoldIcon", go));
+            Build.Set(entry, "goldText", Build.Text("Gold", go));
+            Build.Set(entry, "colorTextCompletedAchievement", Color.yellow);
+            Build.Set(entry, "colorOpenedAchievement", Color.green);
+            Build.Set(entry, "colorCompletedAchievement", Color.blue);
+            Build.Set(entry, "colorClosedAchievement", Color.gray);
             return Engine.MakePrefab(go);
         }
 
@@ -109,7 +107,7 @@ namespace Host
         {
             if (achievements) return achievements;
             var finish = New<FinishLevelAchievement>("Finish level 1", 1, 100);
-            Set(finish, "levelNumber", 1);
+            Build.Set(finish, "levelNumber", 1);
             achievements = ScriptableObject.CreateInstance<AchievementsData>();
             achievements.achievements = new Achievement[]
             {
@@ -133,7 +131,7 @@ namespace Host
             a.localizationKeyName = name;
             a.sprite = new Sprite();
             a.rewardMoney = reward;
-            Set(a, "requireActionCount", count);
+            Build.Set(a, "requireActionCount", count);
             return a;
         }
     }
