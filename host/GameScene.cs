@@ -75,6 +75,7 @@ namespace Host
             p.tag = "Player";
             var player = main.player = p.AddComponent<PlayerController>();
             player.base_speed = 5f;
+            player.damage = 10;
             player.back_speed = 2.5f;
             player.rotation_speed = 120f;
             player.jump_speed = 2f;

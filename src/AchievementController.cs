@@ -34,6 +34,15 @@ public class AchievementController : MonoBehaviour
         MainConroller.Instance.popup.ShowTimeIndependent(name);
     }
 
+    // Listens again when enabled after a disable; the first time, Start does it
+    private void OnEnable()
+    {
+        if (achievementsData != null)
+        {
+            Start();
+        }
+    }
+
     private void OnDisable()
     {
         achievementsData.UnlistenAchievementChanges();

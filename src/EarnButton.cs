@@ -57,6 +57,7 @@ public class EarnButton : MonoBehaviour
     private void OnDisable()
     {
         MIBEVO_Show.IncentivizedComplited -= GiveReward;
+        MIBEVO_Show.IncentivizedIncomplited -= NotGiveReward;
     }
 
     public void EarnButtonHandler()

@@ -41,10 +41,11 @@ using System.Collections;
 		private Quaternion target_rotation;
 
 		public bool TofindMother = false;
+		private Coroutine check_range;
 
 		void Start () {
 			target = MainConroller.Instance.player.transform;	
-			StartCoroutine(cr_CheckRange());
+			check_range = StartCoroutine(cr_CheckRange());
 			move_speed = MainConroller.Instance.player.base_speed;
 			MainConroller.Instance.radar.AddToRadar(MyTransform);
 		}
@@ -89,11 +90,11 @@ using System.Collections;
 
 		void OnTriggerEnter(Collider coll)
 		{
-			if(coll.gameObject.CompareTag("Mother"))
+			if(coll.gameObject.CompareTag("Mother") && !TofindMother)
 			{
 				TofindMother = true;
 				target = coll.transform;
-				StopCoroutine(cr_CheckRange());
+				StopCoroutine(check_range);
 				StartCoroutine(cr_Check());
 			}
 		}

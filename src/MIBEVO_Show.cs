@@ -156,6 +156,7 @@ public class MIBEVO_Show : MonoBehaviour
         if (show_on_first_run && !first_time_shown)
         {
             ShowNow();
+            first_time_shown = true;
         }
         HZInterstitialAd.Fetch();
         HZIncentivizedAd.Fetch();

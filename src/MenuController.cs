@@ -64,7 +64,7 @@ public class MenuController : MonoBehaviour {
             Lvl.transform.localScale = Vector3.one;
             Lvl.Set(i);
 
-            if (i % CountInGroup == 0 && i != 0)
+            if (i % CountInGroup == 0 && i != CountLevels)
             {
                 gropCount += 1;
                 GLG_Block = Instantiate(PrefabBlock);

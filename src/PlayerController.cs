@@ -342,7 +342,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
-        int trueDamage = 10;
+        int trueDamage = damage;
         if (StaticData.PlayerLevel >= 21)
         {
             float randomCriticalDamage = Random.value;
@@ -486,9 +486,9 @@ public class PlayerController : MonoBehaviour
         anim.SetTrigger("Event");
         btn_eat_image.gameObject.SetActive(eating_objects.Length > 1);
 
-        if (first_food.TypeOfFood == FoodType.WaterEndless)
+        if (first_food.TypeOfFood == FoodType.WaterEndless || first_food.TypeOfFood == FoodType.FoodEndless)
         {
-            btn_eat_image.gameObject.SetActive(true); //If player has been eating water fountain
+            btn_eat_image.gameObject.SetActive(true); //If player has been eating an endless source
         }
     }
 

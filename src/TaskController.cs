@@ -98,7 +98,7 @@ public class Task
 	public Task(Task other)
 	{
 		action_req = other.action_req;
-		task_key_value = other.task_key_value;
+		task_key_value = new TaskKeyValuePair(other.task_key_value);
 		point = other.point;
 		takePoint = other.takePoint;
 		radius = other.radius;

@@ -118,6 +118,7 @@ public class TutorialController : MonoBehaviour
 
 	public void PrewStep()
 	{
+		ClosePreviousStep();
 		step--;
 		// Wraps from the first step to the last.
 		if (step == -1)
@@ -125,17 +126,16 @@ public class TutorialController : MonoBehaviour
 			step = steps.Count - 1;
 		}
 		LoadCurrentStep();
-		ClosePreviousStep();
 		ShowStep();
 	}
 
 	public void NextStep()
 	{
+		ClosePreviousStep();
 		step++;
 		// Wraps from the last step back to 0.
 		step %= steps.Count;
 		LoadCurrentStep();
-		ClosePreviousStep();
 		ShowStep();
 	}
 

@@ -207,6 +207,10 @@ namespace Tests
             string screen = Play.Run(Enumerable.Repeat("click TutorialNext", 8).Append("show").ToArray());
             Assert.Contains("TutorialNext is not interactable", screen);
             Assert.Contains("TutorialMessage: Hit the panda icon", screen);
+            var tutorial = GameObject.Find("Tutorial").GetComponent<TutorialController>();
+            tutorial.NextStep(); // the shown step's button goes back to its place
+            Assert.NotSame(tutorial.transform, GameObject.Find("MenuIcon").transform.parent);
+            tutorial.PrewStep();
             screen = Play.Run("click MenuIcon", "click TutorialNext", "click Upgrade", "click TutorialNext", "click Close", "show");
             Assert.Contains("TutorialMessage: Good luck!", screen);
             Play.Run("click TutorialNext");
@@ -237,6 +241,14 @@ namespace Tests
             Assert.DoesNotContain("FakeMessageText", Play.Run("click CloseButton", "click LoseRestart", "show"));
             Assert.Contains("FakeMessageText: Interstitial", Play.Run("wait 1.1", "show"));
             Assert.DoesNotContain("FakeMessageText", Play.Run("click CloseButton", "wait 0.5", "show"));
+            MIBEVO_Show.Instance.show_on_first_run = true; // shown on the first enable only
+            for (int i = 0; i < 2; i++)
+            {
+                MIBEVO_Show.Instance.gameObject.SetActive(false);
+                MIBEVO_Show.Instance.gameObject.SetActive(true);
+                Assert.Equal(i == 0, Play.Run("show").Contains("FakeMessageText: Interstitial"));
+                Play.Run("click CloseButton");
+            }
             Play.NoErrors();
         }
 
@@ -293,7 +305,17 @@ namespace Tests
         public void G19_LostCub_FollowsToItsMotherAndCompletes()
         {
             Play.Game(6);
-            Play.At(-30, 30, "wait 20");
+            int completes = 0;
+            Main.task_controller.OnComplete += () => completes++;
+            var cub = GameObject.Find("Cub").GetComponent<FollwingAnimals>();
+            Play.At(-30, 30);
+            while (!cub.TofindMother) Play.Run("wait 0.1");
+            Transform mother = GameObject.Find("Mother").transform;
+            mother.position += Vector3.right * 100; // the cub leaves her trigger and enters it again
+            Play.Run("wait 0.1");
+            mother.position -= Vector3.right * 100;
+            Play.Run("wait 20");
+            Assert.Equal(1, completes);
             Assert.Equal(7, StaticData.HigestLevel);
             Assert.Contains("WinTitle", Play.Run("wait 2", "show"));
             Play.NoErrors();

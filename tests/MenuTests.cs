@@ -34,6 +34,9 @@ namespace Tests
             Assert.Contains("[Forw]\n[Prew] (off)", back);
             Assert.Contains("[1]\n", back);
             Assert.DoesNotContain("[16]", back);
+            Play.Menu(); // 40 levels in blocks of 20: no empty third block
+            Object.FindObjectOfType<MenuController>().CountInGroup = 20;
+            Assert.Contains("[Forw] (off)\n[Prew]\n", Play.Run("click Play", "click Forw", "show"));
             Play.NoErrors();
         }
 
@@ -76,7 +79,7 @@ namespace Tests
             Play.Menu();
             const string store = "https://play.google.com/store/apps/details?id=com.wildanimal.pandafamily";
             Assert.Equal("open http://studio-two.example/privacy/\nopen http://m.facebook.com/sharer.php?u=" + store
-                + "\nopen http://vkontakte.ru/share.php?url=" + store + "&title=Panda Family&description=Live the life of a panda"
+                + "\nopen http://vkontakte.ru/share.php?url=" + store + "&title=Panda%20Family&description=Live%20the%20life%20of%20a%20panda"
                 + "\nopen http://studio-two.example/games/panda-family\nopen http://studio-two.example/games/\n",
                 Play.Run("click Privacy", "click Facebook", "click VK", "click GamePage", "click FreeGames"));
             Play.NoErrors();

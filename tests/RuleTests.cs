@@ -30,6 +30,8 @@ namespace Tests
             Kill(Target);
             Assert.Equal(0, Tasks.current_task.TotalReq);
             Assert.Equal("Progress: Completed: 1/2", Line("Progress:"));
+            Tasks.SetTask(15); // the template keeps its count
+            Assert.Equal("Progress: Completed: 0/2", Line("Progress:"));
             Play.NoErrors();
         }
 
@@ -277,7 +279,7 @@ namespace Tests
             Play.Game(3);
             (Stats[StatType.hunger], Stats[StatType.water]) = (50, 50);
             Play.At(-10, 12);
-            Play.Run("click Eat");
+            Assert.Contains("[Eat]", Play.Run("click Eat", "show"));
             Play.At(0, 30);
             string screen = Play.Run("click Eat", "show");
             Assert.Equal((60, 70), (Stats[StatType.hunger], Stats[StatType.water]));

@@ -52,12 +52,12 @@ namespace VALRABEX.Utilites
 
             if (!string.IsNullOrEmpty(title))
             {
-                result += "&title=" + title;
+                result += "&title=" + System.Uri.EscapeDataString(title);
             }
 
             if (!string.IsNullOrEmpty(description))
             {
-                result += "&description=" + description;
+                result += "&description=" + System.Uri.EscapeDataString(description);
             }
 
             return result;
