@@ -309,7 +309,8 @@ namespace Tests
             Main.task_controller.OnComplete += () => completes++;
             var cub = GameObject.Find("Cub").GetComponent<FollwingAnimals>();
             Play.At(-30, 30);
-            while (!cub.TofindMother) Play.Run("wait 0.1");
+            for (int i = 0; i < 200 && !cub.TofindMother; i++) Play.Run("wait 0.1");
+            Assert.True(cub.TofindMother);
             Transform mother = GameObject.Find("Mother").transform;
             mother.position += Vector3.right * 100; // the cub leaves her trigger and enters it again
             Play.Run("wait 0.1");
