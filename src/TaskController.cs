@@ -155,12 +155,12 @@ public class TaskController : MonoBehaviour
 
 	public void CompleteMission()
 	{
-		this.OnComplete();
+		OnComplete();
 	}
 
 	public void Init()
 	{
-		Debug.Log(base.transform.position);
+		Debug.Log(transform.position);
 		// Kill, Save and KillThemAll count deaths of NPCs whose keys include the task key. The
 		// count drops before the zone check, and only the retarget and the Progress call wait for
 		// the zone.
@@ -253,7 +253,7 @@ public class TaskController : MonoBehaviour
 						StopCoroutine(follow_routine);
 						follow_routine = null;
 					}
-					base.transform.position = current_task.takePoint.position;
+					transform.position = current_task.takePoint.position;
 					correct_zone = false;
 				}
 			}
@@ -266,7 +266,7 @@ public class TaskController : MonoBehaviour
 				string text = obj.task_key.FirstOrDefault((string key) => key == current_task.task_key_value.task_key);
 				if (!string.IsNullOrEmpty(text))
 				{
-					base.transform.position = current_task.point.position;
+					transform.position = current_task.point.position;
 					correct_zone = false;
 				}
 			}
@@ -319,13 +319,13 @@ public class TaskController : MonoBehaviour
 			// The sphere collider radius becomes the zone size, and any running follow coroutine
 			// is stopped so only one moves the zone.
 			GetComponent<SphereCollider>().radius = current_task.radius;
-			base.transform.position = current_task.point.position;
+			transform.position = current_task.point.position;
 			if (follow_routine != null)
 			{
 				StopCoroutine(follow_routine);
 			}
 			follow_routine = StartCoroutine(cr_FollowDestination());
-			arrow.gameObject.SetActive(value: true);
+			arrow.gameObject.SetActive(true);
 		}
 		MainConroller.Instance.popup.Show(current_task.description);
 	}
@@ -344,7 +344,7 @@ public class TaskController : MonoBehaviour
 		{
 			if (current_task != null && current_task.TotalReq != 0)
 			{
-				base.transform.position = current_task.point.position;
+				transform.position = current_task.point.position;
 			}
 			yield return wfs;
 		}
@@ -355,7 +355,7 @@ public class TaskController : MonoBehaviour
 		if (current_task.ZoneReq)
 		{
 			// The arrow aims at the zone, with its x tilt fixed at 60 degrees.
-			arrow.LookAt(base.transform);
+			arrow.LookAt(transform);
 			tmpVect3 = arrow.eulerAngles;
 			tmpVect3.x = 60f;
 			arrow.eulerAngles = tmpVect3;
@@ -369,13 +369,13 @@ public class TaskController : MonoBehaviour
 			correct_zone = true;
 			// Reach and Bring complete on entry. Take completes only when the zone sits at
 			// takePoint, which happens after the item is grabbed.
-			if ((current_task.action_req == TaskAction.Reach || current_task.action_req == TaskAction.Bring) && this.OnComplete != null)
+			if ((current_task.action_req == TaskAction.Reach || current_task.action_req == TaskAction.Bring) && OnComplete != null)
 			{
-				this.OnComplete();
+				OnComplete();
 			}
-			else if (current_task.action_req != TaskAction.Kill && current_task.action_req == TaskAction.Take && TaskPointMathes && this.OnComplete != null)
+			else if (current_task.action_req != TaskAction.Kill && current_task.action_req == TaskAction.Take && TaskPointMathes && OnComplete != null)
 			{
-				this.OnComplete();
+				OnComplete();
 			}
 		}
 	}
@@ -387,9 +387,9 @@ public class TaskController : MonoBehaviour
 	{
 		get
 		{
-			if (Mathf.Approximately(current_task.takePoint.position.x, base.transform.position.x) && Mathf.Approximately(current_task.takePoint.position.y, base.transform.position.y))
+			if (Mathf.Approximately(current_task.takePoint.position.x, transform.position.x) && Mathf.Approximately(current_task.takePoint.position.y, transform.position.y))
 			{
-				return Mathf.Approximately(current_task.takePoint.position.z, base.transform.position.z);
+				return Mathf.Approximately(current_task.takePoint.position.z, transform.position.z);
 			}
 			return false;
 		}
@@ -411,9 +411,9 @@ public class TaskController : MonoBehaviour
 	{
 		int totalReq = current_task.TotalReq;
 		task_box.SetProgress(total_req - totalReq, total_req);
-		if (totalReq == 0 && this.OnComplete != null)
+		if (totalReq == 0 && OnComplete != null)
 		{
-			this.OnComplete();
+			OnComplete();
 		}
 	}
 
@@ -422,7 +422,7 @@ public class TaskController : MonoBehaviour
 		if (current_task != null)
 		{
 			Gizmos.color = new Color(255f, 0f, 0f, 0.1f);
-			Gizmos.DrawSphere(base.transform.position, current_task.radius);
+			Gizmos.DrawSphere(transform.position, current_task.radius);
 		}
 	}
 

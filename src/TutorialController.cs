@@ -27,7 +27,7 @@ public class TutorialController : MonoBehaviour
 		/// <summary>
 		/// Holds the arrow's anchored x and y in x and y, and its z rotation in z.
 		/// </summary>
-		public Vector3 arrow_value = default(Vector3);
+		public Vector3 arrow_value;
 
 		public bool show_arrow = true;
 
@@ -87,7 +87,7 @@ public class TutorialController : MonoBehaviour
 
 	public TutorialStep current_step;
 
-	private string[] messages = new string[13]
+	private string[] messages = new string[]
 	{
 		"Welcome to the Panda Family , now you are officially a Panda. Enjoy!", "It’s easy to control your panda. Use the left joystick to move it left/right or forward/backward.", "Use attack button to attack enemies. ", "You have health indicator and hunger. Your panda needs to eat, if your hunger indicator is getting low your health will start to decrease. ", "Health indicator is very important. ", "If it’s getting low your panda feels bad, and will die if indicator will get to zero. ", "For completing missions you will get gold. You can spend gold to upgrade your panda.", "Hit the panda icon to access main menu", "Here you can check all of your parameters and your current mission.", "Hit Upgrade button.",
 		"Here you can also upgrade your panda. Earn gold and spend it for upgrades wisely.", "Hit close button.", "Good luck!"
@@ -148,12 +148,12 @@ public class TutorialController : MonoBehaviour
 		{
 			Show();
 		}
-		base.gameObject.SetActive(!StaticData.TutorialCompleted);
+		gameObject.SetActive(!StaticData.TutorialCompleted);
 	}
 
 	public void Show()
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		ShowStep();
 	}
 
@@ -167,8 +167,8 @@ public class TutorialController : MonoBehaviour
 		{
 			StaticData.TutorialCompleted = true;
 			StaticData.Save();
-			base.gameObject.SetActive(value: false);
-			window.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
+			window.gameObject.SetActive(false);
 			MainConroller.Instance.Play(true);
 		}
 		else
@@ -195,14 +195,14 @@ public class TutorialController : MonoBehaviour
 		}
 		if (current_step.icons_parent != null)
 		{
-			current_step.icons_parent.SetActive(value: true);
+			current_step.icons_parent.SetActive(true);
 		}
 		if (current_step.refered_object != null)
 		{
 			previous_parent = current_step.refered_object.parent;
 			previous_sibling_index = current_step.refered_object.GetSiblingIndex();
 			// Reparenting makes it the last child of the tutorial, so it draws above the overlay.
-			current_step.refered_object.SetParent(base.transform);
+			current_step.refered_object.SetParent(transform);
 			Button component = current_step.refered_object.GetComponent<Button>();
 			component.onClick.AddListener(OnClick);
 			Debug.Log(current_step.refered_object);
@@ -217,7 +217,7 @@ public class TutorialController : MonoBehaviour
 		TutorialStep tutorialStep = steps[step];
 		if (tutorialStep.icons_parent != null)
 		{
-			tutorialStep.icons_parent.SetActive(value: false);
+			tutorialStep.icons_parent.SetActive(false);
 		}
 		if (tutorialStep.refered_object != null)
 		{

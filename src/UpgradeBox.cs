@@ -46,7 +46,7 @@ public class UpgradeBox : MonoBehaviour
 
 	public void Show()
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		gold.text = StaticData.GoldCurrent.ToString();
 		mainGold.text = StaticData.GoldCurrent.ToString();
 		foreach (KeyValuePair<StatType, UpgradeItem> item in items)

@@ -17,11 +17,11 @@ public class UpgradeItem : MonoBehaviour
 	{
 		if (percentage == 1f)
 		{
-			button.SetActive(value: false);
+			button.SetActive(false);
 		}
 		else
 		{
-			button.SetActive(value: true);
+			button.SetActive(true);
 		}
 		slider.value = percentage;
 		price_label.text = price.ToString();

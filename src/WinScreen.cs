@@ -26,7 +26,7 @@ public class WinScreen : MonoBehaviour
 	{
 		MainConroller.Instance.Pause();
 		NextLevel.SetActive(StaticData.MissionLevel < StaticData.MaxLevel);
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		Sounder.Instance.Play("event");
 		this.reward = reward;
 		anim.Play("WinScreen");
