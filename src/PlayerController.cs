@@ -295,7 +295,7 @@ public class PlayerController : MonoBehaviour
         }
         else //flagged as a child
         {
-            Ally child = MakeBaby(ally);
+            MakeBaby(ally);
 
             StaticData.ally_info.ChildCount++;
         }

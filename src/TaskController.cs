@@ -199,15 +199,7 @@ public class TaskController : MonoBehaviour
 		{
 			if (current_task.action_req == TaskAction.Eat)
 			{
-				Task.TaskKeyValuePair taskKeyValuePair = null;
-				try
-				{
-					taskKeyValuePair = current_task.task_key_value;
-				}
-				catch (InvalidOperationException)
-				{
-					taskKeyValuePair = null;
-				}
+				Task.TaskKeyValuePair taskKeyValuePair = current_task.task_key_value;
 				if (taskKeyValuePair != null && taskKeyValuePair.value > 0)
 				{
 					// Inside the zone, or when no zone is needed, each eaten NPC counts, and the
@@ -428,7 +420,7 @@ public class TaskController : MonoBehaviour
 
 	public void TelepotFromMissionTarget()
 	{
-		if (!(Current_task.point == null))
+		if (Current_task.point != null)
 		{
 			Vector3 zero = Vector3.zero;
 			// Places the player along +z from the point at 2 × radius + capsule height; radius 3

@@ -203,8 +203,7 @@ public class TutorialController : MonoBehaviour
 			previous_sibling_index = current_step.refered_object.GetSiblingIndex();
 			// Reparenting makes it the last child of the tutorial, so it draws above the overlay.
 			current_step.refered_object.SetParent(transform);
-			Button component = current_step.refered_object.GetComponent<Button>();
-			component.onClick.AddListener(OnClick);
+			current_step.refered_object.GetComponent<Button>().onClick.AddListener(OnClick);
 			Debug.Log(current_step.refered_object);
 			// With the general clicker off, only the highlighted button advances.
 			clicker.enabled = false;
@@ -223,8 +222,7 @@ public class TutorialController : MonoBehaviour
 		{
 			tutorialStep.refered_object.SetParent(previous_parent);
 			tutorialStep.refered_object.SetSiblingIndex(previous_sibling_index);
-			Button component = tutorialStep.refered_object.GetComponent<Button>();
-			component.onClick.RemoveListener(OnClick);
+			tutorialStep.refered_object.GetComponent<Button>().onClick.RemoveListener(OnClick);
 			clicker.enabled = true;
 		}
 	}

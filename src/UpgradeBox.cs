@@ -53,11 +53,11 @@ public class UpgradeBox : MonoBehaviour
 		{
 			// Level over 10 gives the fraction: level 4 shows 0.4, and level 10 shows 1, which
 			// hides the buy button.
-			float percentage = (float)StaticData.StatLevels[item.Key] / 10f;
+			float percentage = StaticData.StatLevels[item.Key] / 10f;
 			item.Value.SetValue(percentage, StaticData.GetUpgradePrice(item.Key));
 		}
 		// Crit shows as unlocked from player level 21.
-		crit.sprite = ((StaticData.PlayerLevel >= 21) ? crit_unlocked : crit_locked);
+		crit.sprite = StaticData.PlayerLevel >= 21 ? crit_unlocked : crit_locked;
 	}
 
 	public void IncreaseStat(int s_type)

@@ -50,7 +50,7 @@ public class WinScreen : MonoBehaviour
 		{
 			// Example: a reward of 200 at 0.5 s of 1 s shows 100.
 			float percent = current_time / money_anim_time;
-			val_at_tick = (int)((float)reward * percent);
+			val_at_tick = (int)(reward * percent);
 			money.text = val_at_tick.ToString();
 			// Unscaled time keeps the count running even when the time scale is zero.
 			current_time += Time.unscaledDeltaTime;

@@ -23,7 +23,7 @@ public class water_barrel : MonoBehaviour {
 		mesh.enabled = false;
 		col.enabled = false;
 		tag = "Untagged";
-		yield return new WaitForSeconds ((float)time);
+		yield return new WaitForSeconds (time);
 		mesh.enabled = true;
 		col.enabled = true;
 		tag = "water";
