@@ -10,7 +10,7 @@ public class AddAllyAchievement : Achievement
     {
         if (MainConroller.Instance != null && info.Completed == false)
         {
-            MainConroller.Instance.player.AddHorse += AddValue;
+            MainConroller.Instance.player.AddingAlly += AddValue;
         }
     }
 
@@ -30,6 +30,6 @@ public class AddAllyAchievement : Achievement
 
     public override void Unlisten()
     {
-        MainConroller.Instance.player.AddHorse -= AddValue;
+        MainConroller.Instance.player.AddingAlly -= AddValue;
     }
 }

@@ -23,14 +23,14 @@ public class EditorNPC_ranges : MonoBehaviour {
 
 	void DrawCalmDown()
 	{		
-		Vector3[] attack_range = new Vector3[]{ Vector3.left * npc_behaviour.calm_down_distance,
+		Vector3[] calm_down_range = new Vector3[]{ Vector3.left * npc_behaviour.calm_down_distance,
 		Vector3.right * npc_behaviour.calm_down_distance,
 		Vector3.forward * npc_behaviour.calm_down_distance,
 		Vector3.back * npc_behaviour.calm_down_distance };
-		Debug.DrawLine(Vector3.up + transform.position + attack_range[0], Vector3.up + transform.position + attack_range[2], Color.green);
-		Debug.DrawLine(Vector3.up + transform.position + attack_range[1], Vector3.up + transform.position + attack_range[3], Color.green);
-		Debug.DrawLine(Vector3.up + transform.position + attack_range[2], Vector3.up + transform.position + attack_range[1], Color.green);
-		Debug.DrawLine(Vector3.up + transform.position + attack_range[3], Vector3.up + transform.position + attack_range[0], Color.green);
+		Debug.DrawLine(Vector3.up + transform.position + calm_down_range[0], Vector3.up + transform.position + calm_down_range[2], Color.green);
+		Debug.DrawLine(Vector3.up + transform.position + calm_down_range[1], Vector3.up + transform.position + calm_down_range[3], Color.green);
+		Debug.DrawLine(Vector3.up + transform.position + calm_down_range[2], Vector3.up + transform.position + calm_down_range[1], Color.green);
+		Debug.DrawLine(Vector3.up + transform.position + calm_down_range[3], Vector3.up + transform.position + calm_down_range[0], Color.green);
 	}
 
 

@@ -83,7 +83,7 @@ public class PlayerController : MonoBehaviour
     public event System.Action Drinking;
     public event System.Action Eating;
     public event System.Action MakingBaby;
-    public event System.Action AddHorse;
+    public event System.Action AddingAlly;
     public event System.Action Dead;
 
 
@@ -286,9 +286,9 @@ public class PlayerController : MonoBehaviour
         {
             ally.AddToHerd();
 
-            if (AddHorse != null)
+            if (AddingAlly != null)
             {
-                AddHorse();
+                AddingAlly();
             }
 
             StaticData.ally_info.AllyCount++;

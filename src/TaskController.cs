@@ -106,11 +106,11 @@ public class Task
 		reward = other.reward;
 	}
 
-	public Task(string Description, TaskAction action, TaskKeyValuePair TasKey, Transform point, float Radius)
+	public Task(string Description, TaskAction action, TaskKeyValuePair TaskKey, Transform point, float Radius)
 	{
 		description = Description;
 		action_req = action;
-		task_key_value = TasKey;
+		task_key_value = TaskKey;
 		this.point = point;
 		radius = Radius;
 	}
@@ -175,16 +175,16 @@ public class TaskController : MonoBehaviour
 						current_task.task_key_value.value--;
 						if (current_task.ZoneReq && correct_zone || !current_task.ZoneReq)
 						{
-							NPCBehaviour nPCBehaviour = null;
+							NPCBehaviour npc = null;
 							// Only Kill moves the point to another NPC with the key, so the zone
 							// and arrow follow the next target.
 							if (current_task.action_req == TaskAction.Kill)
 							{
-								nPCBehaviour = BotController.Instance.FindWithKey(current_task.task_key_value.task_key);
+								npc = BotController.Instance.FindWithKey(current_task.task_key_value.task_key);
 							}
-							if (nPCBehaviour != null && current_task.task_key_value.value > 0)
+							if (npc != null && current_task.task_key_value.value > 0)
 							{
-								current_task.point = nPCBehaviour.transform;
+								current_task.point = npc.transform;
 							}
 							// Clears the flag SetTask set on the spawned target, so the dead NPC
 							// can be removed.
@@ -237,8 +237,8 @@ public class TaskController : MonoBehaviour
 			// coroutine so the zone stays there. correct_zone resets because the zone has moved.
 			if (current_task.action_req == TaskAction.Take)
 			{
-				string text = obj.task_key.FirstOrDefault((string key) => key == current_task.task_key_value.task_key);
-				if (!string.IsNullOrEmpty(text))
+				string task_key = obj.task_key.FirstOrDefault(key => key == current_task.task_key_value.task_key);
+				if (!string.IsNullOrEmpty(task_key))
 				{
 					if (follow_routine != null)
 					{
@@ -255,8 +255,8 @@ public class TaskController : MonoBehaviour
 			// Dropping the item moves the zone back to the task point.
 			if (current_task.action_req == TaskAction.Take)
 			{
-				string text = obj.task_key.FirstOrDefault((string key) => key == current_task.task_key_value.task_key);
-				if (!string.IsNullOrEmpty(text))
+				string task_key = obj.task_key.FirstOrDefault(key => key == current_task.task_key_value.task_key);
+				if (!string.IsNullOrEmpty(task_key))
 				{
 					transform.position = current_task.point.position;
 					correct_zone = false;
@@ -302,9 +302,9 @@ public class TaskController : MonoBehaviour
 		// With no point set, an NPC is spawned by key and kept alive to serve as the target.
 		if (current_task.point == null)
 		{
-			NPCBehaviour nPCBehaviour = BC.Spawn(current_task.task_key_value.task_key);
-			nPCBehaviour.dontDestroy = true;
-			current_task.point = nPCBehaviour.transform;
+			NPCBehaviour npc = BC.Spawn(current_task.task_key_value.task_key);
+			npc.dontDestroy = true;
+			current_task.point = npc.transform;
 		}
 		if (current_task.ZoneReq)
 		{
@@ -422,11 +422,11 @@ public class TaskController : MonoBehaviour
 	{
 		if (Current_task.point != null)
 		{
-			Vector3 zero = Vector3.zero;
+			Vector3 offset = Vector3.zero;
 			// Places the player along +z from the point at 2 × radius + capsule height; radius 3
 			// and height 2 give 8 units. The player then turns to face the point.
-			zero.z = 2f * Current_task.radius + PlayerController.Instance.GetComponent<CapsuleCollider>().height;
-			PlayerController.Instance.transform.position = Current_task.point.position + zero;
+			offset.z = 2f * Current_task.radius + PlayerController.Instance.GetComponent<CapsuleCollider>().height;
+			PlayerController.Instance.transform.position = Current_task.point.position + offset;
 			PlayerController.Instance.transform.LookAt(Current_task.point);
 		}
 	}

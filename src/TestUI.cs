@@ -33,10 +33,10 @@ public class TestUI : MonoBehaviour
 
 	public void RefreshPlayer()
 	{
-		PlayerController instance = PlayerController.Instance;
+		PlayerController player = PlayerController.Instance;
 		foreach (StatType key in StaticData.StatLevels.Keys)
 		{
-			instance.Stats.SetCurrentValue(key, instance.Stats.GetMaxValue(key));
+			player.Stats.SetCurrentValue(key, player.Stats.GetMaxValue(key));
 		}
 	}
 }
