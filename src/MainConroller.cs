@@ -57,7 +57,7 @@ using UnityStandardAssets.CrossPlatformInput;
             ally_controller.Init();
             task_controller.Init();
 
-            if(StaticData.MissionLevel == 40)
+            if(StaticData.MissionLevel == StaticData.MaxLevel)
             {
                 next.interactable = false;
             }

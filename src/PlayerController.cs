@@ -162,7 +162,7 @@ public class PlayerController : MonoBehaviour
 
     public void Gain()
     {
-        if (StaticData.MissionLevel == 0 && StaticData.PlayerLevel > 0 && StaticData.PlayerLevel <= 21) //scale player if it is a real player and not quest put it
+        if (StaticData.MissionLevel == 0 && StaticData.PlayerLevel > 0 && StaticData.PlayerLevel <= StaticData.MaxPlayerLevel) //scale player if it is a real player and not quest put it
         {
             Vector3 size = Vector3.one * (0.5f + 0.25f * (StaticData.PlayerLevel/7)); //each bonus level increase it by 1/4
             trans.localScale = size;
@@ -343,7 +343,7 @@ public class PlayerController : MonoBehaviour
         }
 
         int trueDamage = damage;
-        if (StaticData.PlayerLevel >= 21)
+        if (StaticData.PlayerLevel >= StaticData.MaxPlayerLevel)
         {
             float randomCriticalDamage = Random.value;
             if (randomCriticalDamage < 0.2f)

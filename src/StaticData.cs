@@ -32,7 +32,7 @@ public static class StaticData
     }
 
     public const int MaxLevel = 40;
-    private const int MaxPlayerLevel = 21;
+    public const int MaxPlayerLevel = 21;
     private const int StartLevel = 1;
     private const int ExpPerLevel = 100;
     private const int BaseStatValue = 100;

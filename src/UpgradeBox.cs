@@ -57,7 +57,7 @@ public class UpgradeBox : MonoBehaviour
 			item.Value.SetValue(percentage, StaticData.GetUpgradePrice(item.Key));
 		}
 		// Crit shows as unlocked from player level 21.
-		crit.sprite = StaticData.PlayerLevel >= 21 ? crit_unlocked : crit_locked;
+		crit.sprite = StaticData.PlayerLevel >= StaticData.MaxPlayerLevel ? crit_unlocked : crit_locked;
 	}
 
 	public void IncreaseStat(int s_type)
