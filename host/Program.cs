@@ -1,4 +1,4 @@
-// The start: registers the two scene builders, loads the menu and runs typed commands (DESIGN 6).
+// The start: registers the two scene builders, loads the menu and runs typed commands.
 using System;
 using System.Globalization;
 using System.IO;

@@ -25,7 +25,6 @@ public class Food : MonoBehaviour, IInterractable {
 	
 	public virtual void Drink()
 	{
-		int health_add = 0;
 		int thirst_add = 0;
 		foreach (var stat in values) {
 			if(stat.type == StatType.water)

@@ -1,4 +1,4 @@
-// The rules and branches the jobs rest on (issue 5, second part), on the scenes the host builds.
+// The rules and branches the jobs rest on, on the scenes the host builds.
 using System.Linq;
 using UnityEngine;
 using Xunit;
